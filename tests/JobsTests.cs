@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // One test a job of shared/JOBS.md, through the scenes the start registers and the stand-in's frames.
 // The engine's state is static, so the tests of this one class run one at a time.
@@ -17,7 +18,7 @@ public class JobsTests
     static void StartGame(bool boundaries)
     {
         Engine.Frame(0.02f, KeyCode.Space);
-        foreach (var trigger in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.isTrigger))
+        foreach (var trigger in Object.FindObjectsOfType<Collider2D>().Where(c => c.isTrigger))
             trigger.gameObject.SetActive(boundaries);
     }
 
@@ -26,11 +27,11 @@ public class JobsTests
         for (int i = 0; i < steps; i++) Program.Step("");
     }
 
-    static PlatformMover[] Platforms() => UnityEngine.Object.FindObjectsOfType<PlatformMover>();
+    static PlatformMover[] Platforms() => Object.FindObjectsOfType<PlatformMover>();
 
     static GameObject PlayUntilGameOver()
     {
-        var panel = UnityEngine.Object.FindObjectOfType<PlayerController>().gameOverPanel;
+        var panel = Object.FindObjectOfType<PlayerController>().gameOverPanel;
         for (int i = 0; i < 60 && !panel.activeSelf; i++) Program.Step("");
         Assert.True(panel.activeSelf);
         return panel;
@@ -39,10 +40,10 @@ public class JobsTests
     [Fact]
     public void SpaceInTheMenuLoadsTheGame()
     {
-        Assert.Equal("Game", UnityEngine.Object.FindObjectOfType<SceneSwitcher>().SecondScene);
+        Assert.Equal("Game", Object.FindObjectOfType<SceneSwitcher>().SecondScene);
         Program.Step("Space");
-        Assert.Null(UnityEngine.Object.FindObjectOfType<SceneSwitcher>());
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayerController>());
+        Assert.Null(Object.FindObjectOfType<SceneSwitcher>());
+        Assert.NotNull(Object.FindObjectOfType<PlayerController>());
     }
 
     [Fact]
@@ -106,9 +107,9 @@ public class JobsTests
     public void AClickOnAPlatformFlipsGravityAndAClickInTheAirDoesNot()
     {
         StartGame(true);
-        UnityEngine.Object.FindObjectOfType<PlatformSpawner>().minPlatformWidth = 8; // the ceiling stays above
+        Object.FindObjectOfType<PlatformSpawner>().minPlatformWidth = 8; // the ceiling stays above
         Program.Step("");
-        var body = UnityEngine.Object.FindObjectOfType<Rigidbody2D>();
+        var body = Object.FindObjectOfType<Rigidbody2D>();
         Program.Step("Mouse0");
         Assert.Equal(-4, body.gravityScale);
         Program.Step("Mouse0");
@@ -124,7 +125,7 @@ public class JobsTests
         StartGame(false);
         Play(31);
         Assert.StartsWith("Your Score: 3 |", Program.Screen());
-        UnityEngine.Object.FindObjectOfType<ScoreManager>().ResetScore();
+        Object.FindObjectOfType<ScoreManager>().ResetScore();
         Assert.StartsWith("Your Score: 0 |", Program.Screen());
     }
 
@@ -165,19 +166,19 @@ public class JobsTests
     [Fact]
     public void MOnAPanelGoesBackToTheMenuAndANewGameRuns()
     {
-        StartGame(false);
-        Program.Step("M");
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayerController>());
-        Program.Step("Escape");
-        Program.Step("M");
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<SceneSwitcher>());
-        StartGame(false);
-        Play(11);
-        Assert.StartsWith("Your Score: 1 |", Program.Screen());
-
         StartGame(true);
         PlayUntilGameOver();
         Program.Step("M");
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<SceneSwitcher>());
+        Assert.NotNull(Object.FindObjectOfType<SceneSwitcher>());
+
+        StartGame(false);
+        Program.Step("M");
+        Assert.NotNull(Object.FindObjectOfType<PlayerController>());
+        Program.Step("Escape");
+        Program.Step("M");
+        Assert.NotNull(Object.FindObjectOfType<SceneSwitcher>());
+        StartGame(false);
+        Play(11);
+        Assert.StartsWith("Your Score: 1 |", Program.Screen());
     }
 }
