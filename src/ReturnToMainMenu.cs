@@ -16,6 +16,7 @@ public class ReturnToMainMenu : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.M))
             {
+                Time.timeScale = 1; // a pause would otherwise carry over into the next game
                 SceneManager.LoadScene(0);
             }
         }

@@ -24,9 +24,8 @@ public class ScoreManager : MonoBehaviour
 
     public void StopCounting()
     {
-        // The loop exits only after its current wait, so one more point can be added after
-        // stopping.
         isCounting = false;
+        if (countingRoutine != null) StopCoroutine(countingRoutine);
         
     }
 
