@@ -184,11 +184,11 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
 
-            var behaviours = objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var b in behaviours.Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
             foreach (var b in behaviours.Where(b => b.gameObject.activeSelf)) Call(b, "Update");
 
-            foreach (var c in coroutines.ToList())
+            foreach (var c in coroutines.ToList()) // due once their wait is up, give or take float rounding
                 if (coroutines.Contains(c) && c.owner.gameObject.activeSelf && Time.time >= c.resumeAt - 1e-4) c.Step();
 
             if (Time.deltaTime > 0) foreach (var body in Object.FindObjectsOfType<Rigidbody2D>()) Move(body);
