@@ -29,12 +29,11 @@ public class JobsTests
 
     static PlatformMover[] Platforms() => Object.FindObjectsOfType<PlatformMover>();
 
-    static GameObject PlayUntilGameOver()
+    static void PlayUntilGameOver()
     {
         var panel = Object.FindObjectOfType<PlayerController>().gameOverPanel;
         for (int i = 0; i < 60 && !panel.activeSelf; i++) Program.Step("");
         Assert.True(panel.activeSelf);
-        return panel;
     }
 
     [Fact]
