@@ -72,13 +72,14 @@ void SpawnPlatformPair()
     platforms.Add(bottomMover);
 
     // Right-most edge of the pair; with lastPlatformX 0, gap 1, widths 4 and 6, the next pair
-    // starts after x = 7.
+    // starts after x = 7, less how far the pair has moved since (see Update).
     lastPlatformX = Mathf.Max(topPosition.x + width1 / 2, bottomPosition.x + width2 / 2);
 }
 
 
     void Update()
     {
+        lastPlatformX -= platformSpeed * Time.deltaTime; // the last pair's edge moves with it
         // Увеличиваем скорость платформ при нажатии клавиши "1"
         if (Input.GetKeyDown(KeyCode.Alpha1))
         {

@@ -74,6 +74,7 @@ public class PlayerController : MonoBehaviour
                 {
                     platform.StopMovement();
                 }
+                FindObjectOfType<PlatformSpawner>().StopAllCoroutines(); // and no new ones come
 
                  // Остановка счета
                 scoreManager.StopCounting();

@@ -11,6 +11,7 @@ public class ScoreManager : MonoBehaviour
     private int score = 0;
     private bool isCounting = true;
     private Coroutine countingRoutine;
+    private bool wasCounting; // whether the last StopCounting stopped a running count
 
     public void StartCounting()
     {
@@ -24,6 +25,7 @@ public class ScoreManager : MonoBehaviour
 
     public void StopCounting()
     {
+        wasCounting = isCounting;
         isCounting = false;
         if (countingRoutine != null) StopCoroutine(countingRoutine);
         
@@ -38,6 +40,7 @@ public class ScoreManager : MonoBehaviour
 
     public void ResumeCounting()
     {
+        if (!wasCounting) return; // a pause after game over resumes nothing
         isCounting = true;
         if (countingRoutine != null) StopCoroutine(countingRoutine);
         countingRoutine = StartCoroutine(CountScore());

@@ -46,17 +46,22 @@ public class JobsTests
     }
 
     [Fact]
-    public void PairsSpawnEveryTwoSecondsInsideTheEdgesOneGapBeyondTheLastPair()
+    public void PairsSpawnEverySpawnIntervalInsideTheEdgesOneGapBeyondTheLastPair()
     {
-        StartGame(true);
+        StartGame(false);
+        Object.FindObjectOfType<PlatformSpawner>().spawnInterval = 0.5f; // the last pair is still on screen
         Engine.Frame(0.02f); // the first pair, not moved yet
         var first = Platforms();
-        float lastEdge = AssertPair(first, LeftEdge);
-        Play(20);
-        AssertPair(Platforms().Except(first).ToArray(), lastEdge);
+        AssertPair(first, LeftEdge);
+        Play(5);
+        var second = Platforms().Except(first).ToArray();
+        Play(5); // the third pair lies one gap beyond where the second is now
+        AssertPair(Platforms().Except(first).Except(second).ToArray(), Edge(second));
     }
 
-    static float AssertPair(PlatformMover[] pair, float lastEdge)
+    static float Edge(PlatformMover[] pair) => pair.Max(p => p.transform.position.x + p.transform.localScale.x / 2);
+
+    static void AssertPair(PlatformMover[] pair, float lastEdge)
     {
         Assert.Equal(new[] { 3.5f, -3.5f }, pair.Select(p => p.transform.position.y));
         foreach (var p in pair)
@@ -65,7 +70,6 @@ public class JobsTests
             Assert.InRange(p.transform.position.x - p.transform.localScale.x / 2 - lastEdge, 0.999f, 2.001f);
         }
         Assert.Equal(pair[0].transform.position.x - pair[0].transform.localScale.x / 2, pair[1].transform.position.x - pair[1].transform.localScale.x / 2, 3);
-        return pair.Max(p => p.transform.position.x + p.transform.localScale.x / 2);
     }
 
     [Fact]
@@ -90,7 +94,8 @@ public class JobsTests
     [Fact]
     public void SpeedKeysSetEveryPlatformSpawnedAndToCome()
     {
-        StartGame(true);
+        StartGame(false);
+        Object.FindObjectOfType<PlatformSpawner>().spawnInterval = 0.5f; // new pairs come on screen
         Program.Step("Alpha1");
         var first = Platforms();
         Play(20);
@@ -156,6 +161,8 @@ public class JobsTests
         PlayUntilGameOver();
         var platforms = Platforms().Select(p => (p, p.transform.position.x)).ToArray();
         string score = Program.Screen().Split(" | ")[0];
+        Program.Step("Escape");
+        Program.Step("Escape"); // a pause and resume after game over don't restart the score
         Play(20);
         Assert.All(platforms, p => Assert.Equal(p.x, p.p.transform.position.x));
         Assert.StartsWith(score + " |", Program.Screen());
